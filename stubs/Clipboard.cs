@@ -1,0 +1,47 @@
+// Stand-in for the framework's Clipboard where Mono carries only text through the X clipboard.
+// Only the two members Form1 calls; Debian's xclip moves the image as image/png on the
+// X CLIPBOARD selection.
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+
+namespace CrazyRotateNormals
+{
+	public static class Clipboard
+	{
+		public static void SetDataObject(object data)
+		{
+			using (Process xclip = StartXclip("-i"))
+			{
+				((Image)data).Save(xclip.StandardInput.BaseStream, ImageFormat.Png);
+				xclip.StandardInput.Close();
+				xclip.WaitForExit();
+			}
+		}
+
+		public static IDataObject GetDataObject()
+		{
+			MemoryStream png = new MemoryStream();
+			using (Process xclip = StartXclip("-o"))
+			{
+				xclip.StandardOutput.BaseStream.CopyTo(png);
+				xclip.WaitForExit();
+				if (xclip.ExitCode != 0 || png.Length == 0)
+					return new DataObject();
+			}
+			using (Image image = Image.FromStream(png))
+				return new DataObject(DataFormats.Bitmap, new Bitmap(image));
+		}
+
+		private static Process StartXclip(string direction)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("xclip", "-selection clipboard -t image/png " + direction);
+			info.UseShellExecute = false;
+			info.RedirectStandardInput = direction == "-i";
+			info.RedirectStandardOutput = direction == "-o";
+			return Process.Start(info);
+		}
+	}
+}
