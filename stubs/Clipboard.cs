@@ -28,7 +28,7 @@ namespace CrazyRotateNormals
 			{
 				xclip.StandardOutput.BaseStream.CopyTo(png);
 				xclip.WaitForExit();
-				if (xclip.ExitCode != 0 || png.Length == 0)
+				if (xclip.ExitCode != 0)
 					return new DataObject();
 			}
 			using (Image image = Image.FromStream(png))
