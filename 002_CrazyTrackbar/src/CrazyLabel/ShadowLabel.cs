@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -29,11 +28,8 @@ namespace CrazyLabel
 		public string displayText
 		{
 			get {return this.Text;}
-			set 
-			{
-				this.Text = value;
-				Invalidate();
-			}
+			// Setting Text redraws the label.
+			set {this.Text = value;}
 		}
 	}
 }
