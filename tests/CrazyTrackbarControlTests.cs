@@ -23,15 +23,12 @@ namespace NormalsTransformer.Tests
 
         int Typed(string text)
         {
-            bar.box.Text = text;
-            Ui.Call(bar, "ValueTimer_Elapsed", null, null);
-            return bar.Value;
+            return Ui.Type(bar, text);
         }
 
         bool Key(Keys key)
         {
-            var m = Message.Create(Slider.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
-            return bar.PreFilterMessage(ref m);
+            return Ui.KeyDown(bar, key);
         }
 
         [Fact]

@@ -48,11 +48,9 @@ namespace NormalsTransformer.Tests
             Click("PasteButton");
         }
 
-        /// <summary>A value typed into a bar's box, as its ValueTimer hands it on.</summary>
         void Type(string bar, string text)
         {
-            Bar(bar).box.Text = text;
-            Ui.Call(Bar(bar), "ValueTimer_Elapsed", null, null);
+            Ui.Type(Bar(bar), text);
         }
 
         [Fact]
@@ -143,9 +141,8 @@ namespace NormalsTransformer.Tests
             slider.Focus();
             Ui.Pump(100);
 
-            var right = Message.Create(slider.Handle, 0x100, (IntPtr)(int)Keys.Right, IntPtr.Zero);
-            Assert.True(bar.PreFilterMessage(ref right));
-            Assert.True(bar.PreFilterMessage(ref right));
+            Assert.True(Ui.KeyDown(bar, Keys.Right));
+            Assert.True(Ui.KeyDown(bar, Keys.Right));
             Assert.Equal(2, bar.box.IntValue);
             Ui.Pump(800);
             Assert.Equal(2, bar.Value);

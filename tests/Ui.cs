@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CrazyTrackbar;
 using Xunit;
 
 // Every test drives controls of one X display from its own thread: one at a time.
@@ -36,6 +37,21 @@ namespace NormalsTransformer.Tests
                 Thread.Sleep(10);
             }
             while (watch.ElapsedMilliseconds < milliseconds);
+        }
+
+        /// <summary>A value typed into a bar's box, as its ValueTimer hands it on.</summary>
+        public static int Type(CrazyTrackbarControl bar, string text)
+        {
+            bar.box.Text = text;
+            Call(bar, "ValueTimer_Elapsed", null, null);
+            return bar.Value;
+        }
+
+        /// <summary>A key press as the bar's message filter sees it.</summary>
+        public static bool KeyDown(CrazyTrackbarControl bar, Keys key)
+        {
+            var m = Message.Create(Field<Control>(bar, "bar").Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+            return bar.PreFilterMessage(ref m);
         }
 
         public static Form Host(Control control)
