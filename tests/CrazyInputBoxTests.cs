@@ -30,8 +30,8 @@ namespace NormalsTransformer.Tests
         public void RangeFollowsMaxLength()
         {
             box.MaxLength = 1;
-            box.IntValue = 5;
-            Assert.Equal("3", box.Text);
+            box.IntValue = 15;
+            Assert.Equal("9", box.Text);
 
             box.MaxLength = 2;
             box.IntValue = -5;

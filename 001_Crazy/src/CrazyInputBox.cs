@@ -141,7 +141,7 @@ namespace Crazy
                     switch(this.MaxLength) {
                     case 1:
                         min = 0;
-                        max = 3;
+                        max = 9;
                         break;
                     case 2:
                         min = 0;
