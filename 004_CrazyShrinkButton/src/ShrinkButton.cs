@@ -50,6 +50,11 @@ namespace CrazyShrinkButton
 				{
 					components.Dispose();
 				}
+				myGraphics.Dispose();
+				if (backBuffer != null)
+					backBuffer.Dispose();
+				if (textBitmap != null)
+					textBitmap.Dispose();
 			}
 			base.Dispose( disposing );
 		}	
@@ -163,13 +168,15 @@ namespace CrazyShrinkButton
 								// 8. That gives 16 offset copies at alpha 12, which pile up into
 								// the shadow.
 								float blurJump = 0.2f * blurSize;
+								SolidBrush shadowBrush = new SolidBrush( Color.FromArgb( blurAlpha, Color.Black ) );
 								for( float i = blurJump; i < blurSize; i+=blurJump )
 								{
 									for( float j = blurJump; j < blurSize; j+=blurJump )
 									{
-										myOtherGraphics.DrawString(	this.Text, this.Font, new SolidBrush( Color.FromArgb( blurAlpha, Color.Black ) ), Width / 2 + i * 0.58f, Height / 2 + j * 0.81f, mySF );
+										myOtherGraphics.DrawString(	this.Text, this.Font, shadowBrush, Width / 2 + i * 0.58f, Height / 2 + j * 0.81f, mySF );
 									}
 								}
+								shadowBrush.Dispose();
 							}
 						}
 
@@ -178,7 +185,11 @@ namespace CrazyShrinkButton
 						myOtherGraphics.TextRenderingHint		= TextRenderingHint.SingleBitPerPixelGridFit;
 						myOtherGraphics.SmoothingMode			= SmoothingMode.None;
 						//draw main text
-						myOtherGraphics.DrawString(	this.Text, this.Font, new SolidBrush(this.ForeColor), (float)(Width/2), (float)(Height/2), mySF );
+						SolidBrush textBrush = new SolidBrush(this.ForeColor);
+						myOtherGraphics.DrawString(	this.Text, this.Font, textBrush, (float)(Width/2), (float)(Height/2), mySF );
+						textBrush.Dispose();
+						mySF.Dispose();
+						myOtherGraphics.Dispose();
 					}
 
 					if (textBitmap != null)
@@ -191,6 +202,7 @@ namespace CrazyShrinkButton
 
 						Graphics myOtherGraphics = Graphics.FromImage(textBitmap);
 						myOtherGraphics.SmoothingMode = SmoothingMode.None;
+						myOtherGraphics.Dispose();
 						offscreenGraphics.DrawImage(
 							textBitmap, 
 							(int)(Width-currentWidth)/2,
@@ -217,6 +229,7 @@ namespace CrazyShrinkButton
 
 				//dump the frame to the control
 				myGraphics.DrawImageUnscaled(backBuffer, 0, textVerticalOffset);
+				offscreenGraphics.Dispose();
 			}
 			catch {}
 
@@ -270,9 +283,9 @@ namespace CrazyShrinkButton
 			this.currentWidth	= ((1.0-animRate)*this.currentWidth)  + (targetWidth *animRate);
 			this.currentHeight	= ((1.0-animRate)*this.currentHeight) + (targetHeight *animRate);
 
-			// Stops once either axis is within 1 pixel of its target, so the other axis can stop
-			// short of its own target. Any mouse or Enabled change restarts the timer.
-			if (Math.Abs(this.currentWidth - targetWidth) < 1.0 || 
+			// Stops once both axes are within 1 pixel of their targets. Any mouse or Enabled change
+			// restarts the timer.
+			if (Math.Abs(this.currentWidth - targetWidth) < 1.0 && 
 				Math.Abs(this.currentHeight - targetHeight) < 1.0)
 			timer1.Stop();
 
@@ -364,6 +377,7 @@ namespace CrazyShrinkButton
 				Width = value.Width;
 				Height = value.Height;
 				this.backBuffer = new Bitmap(Width, Height);
+				this.textBitmap = null;
 				this.currentWidth = 1.0;
 				this.currentHeight = 1.0;
 			}
