@@ -1,6 +1,8 @@
 // Stand-in for the framework's Clipboard where Mono carries only text through the X clipboard.
 // Only the two members Form1 calls; Debian's xclip moves the image as image/png on the
-// X CLIPBOARD selection.
+// X CLIPBOARD selection, at once, so copy is always in effect. Data that is no image reads as no
+// bitmap, as on Windows.
+using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -11,7 +13,7 @@ namespace CrazyRotateNormals
 {
 	public static class Clipboard
 	{
-		public static void SetDataObject(object data)
+		public static void SetDataObject(object data, bool copy = false)
 		{
 			using (Process xclip = StartXclip("-i"))
 			{
@@ -31,8 +33,15 @@ namespace CrazyRotateNormals
 				if (xclip.ExitCode != 0)
 					return new DataObject();
 			}
-			using (Image image = Image.FromStream(png))
-				return new DataObject(DataFormats.Bitmap, new Bitmap(image));
+			try
+			{
+				using (Image image = Image.FromStream(png))
+					return new DataObject(DataFormats.Bitmap, new Bitmap(image));
+			}
+			catch (ArgumentException)
+			{
+				return new DataObject();
+			}
 		}
 
 		private static Process StartXclip(string direction)

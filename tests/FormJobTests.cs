@@ -66,20 +66,30 @@ namespace NormalsTransformer.Tests
             Assert.Equal(new Size(40, 20), Preview().Size);
         }
 
-        [Fact]
-        public void PasteOfTextChangesNothing()
+        void PasteText()
         {
             var xclip = Process.Start(new ProcessStartInfo("xclip", "-selection clipboard")
                 { UseShellExecute = false, RedirectStandardInput = true });
             xclip.StandardInput.Write("no image");
             xclip.StandardInput.Close();
             xclip.WaitForExit();
-
             Click("PasteButton");
+        }
+
+        [Fact]
+        public void PasteOfTextChangesNothing()
+        {
+            PasteText();
 
             Assert.False(Bar("RotateBar").Visible);
             Assert.False(Ui.Field<ShrinkButton>(form, "CopyButton").Enabled);
             Assert.Null(Preview());
+
+            // The image pasted before stays, and the bars still turn it.
+            Paste(Ui.HalfTilted(40, 20));
+            PasteText();
+            Type("RotateBar", "90");
+            Assert.Equal(new Size(20, 40), Preview().Size);
         }
 
         [Fact]

@@ -569,8 +569,9 @@ namespace CrazyRotateNormals
             try
             {
                 // Errors are ignored, so Copy silently does nothing while the clipboard is held by
-                // another process.
-                Clipboard.SetDataObject(rotatedBitmap);
+                // another process. The image is handed over at once, as the next bar change
+                // disposes this bitmap.
+                Clipboard.SetDataObject(rotatedBitmap, true);
             }
             catch
             {}
@@ -581,12 +582,13 @@ namespace CrazyRotateNormals
             try
             {
                 // Get a reference to the image return in clipboard, if any
-                sourceBitmap = (Bitmap)Clipboard.GetDataObject().GetData(System.Windows.Forms.DataFormats.Bitmap);
+                Bitmap pastedBitmap = (Bitmap)Clipboard.GetDataObject().GetData(System.Windows.Forms.DataFormats.Bitmap);
 
-                // GetData returns null when the clipboard holds no bitmap; the bars stay hidden
-                // and Copy stays disabled in that case.
-                if (sourceBitmap != null)
+                // GetData returns null when the clipboard holds no bitmap; nothing changes in that
+                // case, and an image pasted before stays.
+                if (pastedBitmap != null)
                 {
+                    sourceBitmap = pastedBitmap;
 
                     // Stir in new bitmap
                     RotateBar.Value = 0;
@@ -611,7 +613,8 @@ namespace CrazyRotateNormals
 
         /// <summary>
         /// Called for every change of any of the three bars and once after a paste. Any failure,
-        /// such as no pasted image yet, is swallowed and the preview is left as it was.
+        /// such as a scale bar at 0 that RotateImage rejects, is swallowed and the preview is left
+        /// as it was, and Copy hands on that preview.
         /// </summary>
         private unsafe void crazyTrackbarControl1_barValChanged_1(object sender, System.EventArgs e)
         {
@@ -739,7 +742,9 @@ namespace CrazyRotateNormals
 
                 // Rotation and scaling of the pixels happens only after the first pass has turned
                 // the encoded directions, so the second pass works on resampled pixels.
+                Bitmap turnedNormalsBitmap = rotatedBitmap;
                 rotatedBitmap = Utilities.RotateImage(rotatedBitmap, RotateBar.Value, Amt, Amt2);
+                turnedNormalsBitmap.Dispose();
 
 
                 // Lock Src bits for read/write
@@ -857,13 +862,18 @@ namespace CrazyRotateNormals
                 rotatedBitmap.UnlockBits(SrcData);
 
 
+                Image previousBitmap = myPictureBox.Image;
                 myPictureBox.Image = rotatedBitmap;
+                if (previousBitmap != null)
+                    previousBitmap.Dispose();
 
 
 
             }
             catch
-            {}
+            {
+                rotatedBitmap = (Bitmap)myPictureBox.Image;
+            }
 
         }
 
