@@ -30,8 +30,6 @@ namespace CrazyRotateNormals
 			{
 				xclip.StandardOutput.BaseStream.CopyTo(png);
 				xclip.WaitForExit();
-				if (xclip.ExitCode != 0)
-					return new DataObject();
 			}
 			try
 			{
