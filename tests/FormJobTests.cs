@@ -135,7 +135,7 @@ namespace NormalsTransformer.Tests
             bool closed = false;
             form.FormClosed += delegate { closed = true; };
 
-            Click("shrinkButton3");
+            Click("CloseButton");
 
             Assert.True(closed);
         }

@@ -73,7 +73,7 @@ namespace Crazy
             this.MouseDown += new MouseEventHandler(CrazyInputBox_MouseDown);
             this.MouseUp += new MouseEventHandler(CrazyInputBox_MouseDown);
 
-            this.Enter += new EventHandler(CrazyInputBox_MouseDown);
+            this.Enter += new EventHandler(CrazyInputBox_Enter);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Crazy
 
         }
 
-        private void CrazyInputBox_MouseDown(object sender, EventArgs e)
+        private void CrazyInputBox_Enter(object sender, EventArgs e)
         {
             this.SelectAll();
         }

@@ -8,5 +8,5 @@ class Module
 {
     [DllImport("user32.dll", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
-    public static extern short GetKeyState(int p0);
+    public static extern short GetKeyState(int virtualKey);
 }

@@ -47,7 +47,7 @@ namespace CrazyRotateNormals
         public System.Windows.Forms.Label DropShadow1;
         public System.Windows.Forms.Label DropShadow5;
         public System.Windows.Forms.Label DropShadow6;
-        private CrazyShrinkButton.ShrinkButton shrinkButton3;
+        private CrazyShrinkButton.ShrinkButton CloseButton;
         private CrazyShrinkButton.ShrinkButton CopyButton;
         private CrazyShrinkButton.ShrinkButton PasteButton;
         private System.Windows.Forms.PictureBox myPictureBox;
@@ -108,7 +108,7 @@ namespace CrazyRotateNormals
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.CopyButton = new CrazyShrinkButton.ShrinkButton();
             this.PasteButton = new CrazyShrinkButton.ShrinkButton();
-            this.shrinkButton3 = new CrazyShrinkButton.ShrinkButton();
+            this.CloseButton = new CrazyShrinkButton.ShrinkButton();
             this.myPictureBox = new System.Windows.Forms.PictureBox();
             this.panel1 = new System.Windows.Forms.Panel();
             this.ScaleYBar = new CrazyTrackbar.CrazyTrackbarControl();
@@ -288,19 +288,19 @@ namespace CrazyRotateNormals
             this.PasteButton.TabIndex = 22;
             this.PasteButton.Click += new System.EventHandler(this.PasteButton_Click);
             // 
-            // shrinkButton3
+            // CloseButton
             // 
-            this.shrinkButton3.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.shrinkButton3.BackColor = System.Drawing.Color.White;
-            this.shrinkButton3.displayText = "";
-            this.shrinkButton3.Font = new System.Drawing.Font("Arial", 28F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-            this.shrinkButton3.ForeColor = System.Drawing.Color.Black;
-            this.shrinkButton3.Icon = ((System.Drawing.Bitmap)(resources.GetObject("shrinkButton3.Icon")));
-            this.shrinkButton3.Location = new System.Drawing.Point(608, 8);
-            this.shrinkButton3.Name = "shrinkButton3";
-            this.shrinkButton3.Size = new System.Drawing.Size(18, 20);
-            this.shrinkButton3.TabIndex = 23;
-            this.shrinkButton3.Click += new System.EventHandler(this.shrinkButton3_Click);
+            this.CloseButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.CloseButton.BackColor = System.Drawing.Color.White;
+            this.CloseButton.displayText = "";
+            this.CloseButton.Font = new System.Drawing.Font("Arial", 28F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
+            this.CloseButton.ForeColor = System.Drawing.Color.Black;
+            this.CloseButton.Icon = ((System.Drawing.Bitmap)(resources.GetObject("CloseButton.Icon")));
+            this.CloseButton.Location = new System.Drawing.Point(608, 8);
+            this.CloseButton.Name = "CloseButton";
+            this.CloseButton.Size = new System.Drawing.Size(18, 20);
+            this.CloseButton.TabIndex = 23;
+            this.CloseButton.Click += new System.EventHandler(this.CloseButton_Click);
             // 
             // myPictureBox
             // 
@@ -343,7 +343,7 @@ namespace CrazyRotateNormals
             this.ScaleYBar.TabIndex = 24;
             this.ScaleYBar.Value = 5;
             this.ScaleYBar.Visible = false;
-            this.ScaleYBar.barValChanged += new System.EventHandler(this.crazyTrackbarControl1_barValChanged_1);
+            this.ScaleYBar.barValChanged += new System.EventHandler(this.Bars_barValChanged);
             // 
             // shadowLabel4
             // 
@@ -382,7 +382,7 @@ namespace CrazyRotateNormals
             this.ScaleXBar.TabIndex = 23;
             this.ScaleXBar.Value = 5;
             this.ScaleXBar.Visible = false;
-            this.ScaleXBar.barValChanged += new System.EventHandler(this.crazyTrackbarControl1_barValChanged_1);
+            this.ScaleXBar.barValChanged += new System.EventHandler(this.Bars_barValChanged);
             // 
             // shadowLabel2
             // 
@@ -420,7 +420,7 @@ namespace CrazyRotateNormals
             this.RotateBar.TabIndex = 22;
             this.RotateBar.Value = 5;
             this.RotateBar.Visible = false;
-            this.RotateBar.barValChanged += new System.EventHandler(this.crazyTrackbarControl1_barValChanged_1);
+            this.RotateBar.barValChanged += new System.EventHandler(this.Bars_barValChanged);
             this.RotateBar.MouseDown += new System.Windows.Forms.MouseEventHandler(this.EasyMove_MouseDown);
             // 
             // shadowLabel1
@@ -488,7 +488,7 @@ namespace CrazyRotateNormals
             this.ControlBox = false;
             this.Controls.Add(this.myPictureBox);
             this.Controls.Add(this.panel1);
-            this.Controls.Add(this.shrinkButton3);
+            this.Controls.Add(this.CloseButton);
             this.Controls.Add(this.PasteButton);
             this.Controls.Add(this.CopyButton);
             this.Controls.Add(this.DropShadow6);
@@ -559,7 +559,7 @@ namespace CrazyRotateNormals
         {
         }
 
-        private void shrinkButton3_Click(object sender, System.EventArgs e)
+        private void CloseButton_Click(object sender, System.EventArgs e)
         {
             this.Close();
         }
@@ -603,7 +603,7 @@ namespace CrazyRotateNormals
                     CopyButton.Enabled = true;
 
                     // Builds the first preview right away instead of waiting for a bar to move.
-                    crazyTrackbarControl1_barValChanged_1(null, null);
+                    Bars_barValChanged(null, null);
 
                 }
             }
@@ -616,7 +616,7 @@ namespace CrazyRotateNormals
         /// such as a scale bar at 0 that RotateImage rejects, is swallowed and the preview is left
         /// as it was, and Copy hands on that preview.
         /// </summary>
-        private unsafe void crazyTrackbarControl1_barValChanged_1(object sender, System.EventArgs e)
+        private unsafe void Bars_barValChanged(object sender, System.EventArgs e)
         {
 
             try

@@ -46,7 +46,7 @@ namespace CrazyTrackbar
             this.box.Name = "box";
             this.box.Size = new System.Drawing.Size(40, 20);
             this.box.TabIndex = 2;
-            this.box.TextChanged += new System.EventHandler(this.crazyInputBox1_TextChanged);
+            this.box.TextChanged += new System.EventHandler(this.box_TextChanged);
             this.box.Enter += new System.EventHandler(this.box_Enter);
             // 
             // FocusTimer

@@ -60,7 +60,7 @@ namespace CrazyTrackbar
         /// keeps a handler removed after the null check from becoming a null call.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
-        protected void raise_barValChanged(object sender, EventArgs e)
+        protected void OnBarValChanged(object sender, EventArgs e)
         {
             EventHandler handler = barValChanged;
             if (handler != null)
@@ -242,7 +242,7 @@ namespace CrazyTrackbar
 
 
 
-        private void crazyInputBox1_TextChanged(object sender, EventArgs e)
+        private void box_TextChanged(object sender, EventArgs e)
         {
             displayHeight = 24;
             // Only typing by the user schedules a write-back. When bar_ValueChanged sets the box,
@@ -268,7 +268,7 @@ namespace CrazyTrackbar
                 // quiet while the Value setter runs.
                 if (!bDoNotFireChangedEvent && !bMouseDown)
                     if (barValChanged != null)
-                        raise_barValChanged(this, null);
+                        OnBarValChanged(this, null);
             }
         }
 
@@ -329,7 +329,7 @@ namespace CrazyTrackbar
                 bar.Value = box.IntValue;
 
                 if (barValChanged != null)
-                    raise_barValChanged(this, null);
+                    OnBarValChanged(this, null);
             }
         }
 
@@ -418,7 +418,7 @@ namespace CrazyTrackbar
         {
             bMouseDown = false;
             if (barValChanged != null)
-                raise_barValChanged(this, null);
+                OnBarValChanged(this, null);
         }
 
         private void bar_MouseDown(object sender, MouseEventArgs e)
