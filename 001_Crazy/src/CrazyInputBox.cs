@@ -26,8 +26,6 @@ namespace Crazy
         {
             base.OnKeyPress(e);
 
-            var ch = e.KeyChar.ToString();
-            
             if(Char.IsDigit(e.KeyChar))
                 return;
 
@@ -120,8 +118,7 @@ namespace Crazy
             {
                 try
                 {
-                    var re = Int32.Parse(this.Text);
-                    return re;
+                    return Int32.Parse(this.Text);
                 }
                 catch
                 {

@@ -643,10 +643,10 @@ namespace CrazyRotateNormals
                 // Bar values are percentages, so 100 means unchanged size and negative values
                 // mirror.
                 Amt = ScaleXBar.Value;
-                Amt  = (double)Amt/(double)100;
+                Amt  = Amt/100;
 
                 Amt2 = ScaleYBar.Value;
-                Amt2 = (double)Amt2/(double)100;
+                Amt2 = Amt2/100;
 
                 Ang = RotateBar.Value;
  
@@ -767,8 +767,8 @@ namespace CrazyRotateNormals
                 // shallower, so the red (X) component shrinks by sqrt(Amt2/Amt) and green grows by
                 // the inverse. Example: Amt=2, Amt2=1 gives XMod≈0.707, YMod≈1.414. Abs keeps Sqrt
                 // real when a bar is negative; the sign is put back below.
-                XMod = System.Math.Sqrt(System.Math.Abs((double)Amt2/(double)Amt));
-                YMod = System.Math.Sqrt(System.Math.Abs((double)Amt/(double)Amt2));
+                XMod = System.Math.Sqrt(System.Math.Abs(Amt2/Amt));
+                YMod = System.Math.Sqrt(System.Math.Abs(Amt/Amt2));
 
                 // A negative scale mirrors the image, so the matching normal component must flip
                 // sign too or lighting comes out inverted on that axis.

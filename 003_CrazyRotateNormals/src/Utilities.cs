@@ -21,8 +21,8 @@ namespace CrazyRotateNormals
 				throw new ArgumentNullException("image");
 			}
 
-			double iw = (double)image.Width;
-			double ih = (double)image.Height;
+			double iw = image.Width;
+			double ih = image.Height;
 
 			double radian = angle * Math.PI / 180.0f;
 			while (radian < 0.0f)

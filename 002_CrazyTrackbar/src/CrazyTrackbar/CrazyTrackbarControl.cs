@@ -74,7 +74,6 @@ namespace CrazyTrackbar
         /// </summary>
         public bool PreFilterMessage(ref Message m)
         {
-            int kc;
             if (bar.Focused == true)
             {
 
@@ -222,8 +221,7 @@ namespace CrazyTrackbar
                     // a keystroke it did not act on.
                     case WM_KEYUP:
                         {
-                            kc = m.WParam.ToInt32();
-                            switch (kc)
+                            switch (m.WParam.ToInt32())
                             {
 
                                 case (int)(Keys.Left):
