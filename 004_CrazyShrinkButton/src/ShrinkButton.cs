@@ -186,7 +186,7 @@ namespace CrazyShrinkButton
 						myOtherGraphics.SmoothingMode			= SmoothingMode.None;
 						//draw main text
 						SolidBrush textBrush = new SolidBrush(this.ForeColor);
-						myOtherGraphics.DrawString(	this.Text, this.Font, textBrush, (float)(Width/2), (float)(Height/2), mySF );
+						myOtherGraphics.DrawString(	this.Text, this.Font, textBrush, Width/2, Height/2, mySF );
 						textBrush.Dispose();
 						mySF.Dispose();
 						myOtherGraphics.Dispose();
