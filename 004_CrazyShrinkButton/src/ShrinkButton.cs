@@ -200,9 +200,6 @@ namespace CrazyShrinkButton
 								textVerticalOffset = 10;
 						}
 
-						Graphics myOtherGraphics = Graphics.FromImage(textBitmap);
-						myOtherGraphics.SmoothingMode = SmoothingMode.None;
-						myOtherGraphics.Dispose();
 						offscreenGraphics.DrawImage(
 							textBitmap, 
 							(int)(Width-currentWidth)/2,
